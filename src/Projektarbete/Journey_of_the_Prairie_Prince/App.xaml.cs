@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Journey_of_the_Prairie_Prince
+{
+    public partial class App : Application
+    {
+    }
+}
