@@ -109,18 +109,18 @@ namespace Journey_of_the_Prairie_Prince
                     }
                 }
 
+                if (enemy.collisionBox.IntersectsWith(player.collisionBox))
+                {
+                    player.Destroyed = true;
+                    enemy.Destroyed = true;
+                    removeQueue.Add(enemy);
+                }
+
                 foreach (Projectile projectile in enemy.projectiles)
                 {
                     if (projectile.collisionBox.IntersectsWith(player.collisionBox))
                     {
                         player.Destroyed = true;
-                    }
-
-                    if (enemy.collisionBox.IntersectsWith(player.collisionBox))
-                    {
-                        player.Destroyed = true;
-                        enemy.Destroyed = true;
-                        removeQueue.Add(enemy);
                     }
 
                     foreach (Projectile playerProjectile in player.projectiles)
