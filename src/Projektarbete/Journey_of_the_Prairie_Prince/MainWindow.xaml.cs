@@ -35,7 +35,7 @@ namespace Journey_of_the_Prairie_Prince
             InitializeComponent();
             UIGlobal.MainWindow = this;
             Initialize();
-            timer.Tick += Timer_Tick; ;
+            timer.Tick += Timer_Tick;
             player.Initialize();
         }
 
